@@ -92,7 +92,7 @@ namespace BelraDex.Desktop.POS
 
             // This is the only place the button is disabled, and nothing in this method re-enables
             // it. A caller reusing the control sets Enabled itself, as the completion path does.
-            if (paymentInfo.PaymentStatus == (int)TransStatus.Void)
+            if (paymentInfo.PaymentStatus == (int)TransStatus.Voided)
             {
                 btnVoid.Enabled = false;
             }
@@ -278,8 +278,8 @@ namespace BelraDex.Desktop.POS
 
                         // Update current payment info
                         currentPaymentInfo.OrderId = paymentResult.OrderId.ToString();
-                        // The status is set to Approved here rather than read from paymentResult.
-                        currentPaymentInfo.PaymentStatus = (int)TransStatus.Approved;
+                        // The status is set to Authorized here rather than read from paymentResult.
+                        currentPaymentInfo.PaymentStatus = (int)TransStatus.Authorized;
 
                         // Update the file with the completed order
                         _appServices.UpdatePaymentInfoInFile(currentPaymentInfo, tempOrderId);
@@ -348,7 +348,7 @@ namespace BelraDex.Desktop.POS
 
             // A connection is set up before every void. A null result stops the void before any
             // order data changes.
-            var connection = await Program.EstablishTerminalConnectionAsync(isRetry:false);
+            var connection = await Program.EstablishTerminalConnectionAsync(firstConnection: false);
             if (connection == null)
             {
                 _logger.Error("Failed to establish terminal connection for void processing");
@@ -391,7 +391,7 @@ namespace BelraDex.Desktop.POS
                     _logger.Information("Transaction VOID successful from terminal");
 
                     // Update order info
-                    order.PaymentStatus = (int)TransStatus.Void;
+                    order.PaymentStatus = (int)TransStatus.Voided;
                     // These fields are changed before the service call so VoidTransactionAsync
                     // gets the zeroed amounts and the new terminal data. They are set again from
                     // the service reply on success.
@@ -414,8 +414,8 @@ namespace BelraDex.Desktop.POS
                     var paymentResult = await managementService.VoidTransactionAsync(order);
 
                     // The service counts as successful only when StatusCode equals the numeric
-                    // value of TransStatus.Void.
-                    if (paymentResult != null && paymentResult.StatusCode == (int)TransStatus.Void)
+                    // value of TransStatus.Voided.
+                    if (paymentResult != null && paymentResult.StatusCode == (int)TransStatus.Voided)
                     {
                         _logger.Information("Transaction VOID successful in BelraDex");
 
@@ -484,7 +484,7 @@ namespace BelraDex.Desktop.POS
 
                 // A null terminal reply only triggers a reconnect. The void is not resent, so the
                 // clerk has to click again.
-                var newConnection = await Program.EstablishTerminalConnectionAsync(isRetry: false);
+                var newConnection = await Program.EstablishTerminalConnectionAsync(firstConnection: false);
                 if (newConnection != null)
                 {
                     _logger.Information("New connection successful, please try the void again");

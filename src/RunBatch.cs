@@ -42,9 +42,10 @@ namespace BelraDex.Desktop.POS
             {
                 _logger.Error("Failed to establish terminal connection for batch close");
                 rtbCloseBatchReturn.Clear();
+                // The box keeps the font it is given, so it gets a copy that outlives the using.
                 using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
                 {
-                    rtbCloseBatchReturn.SelectionFont = boldFont;
+                    rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
                     rtbCloseBatchReturn.AppendText("Error: ");
                 }
                 // Resetting SelectionFont to the control's base font keeps the text after the
@@ -79,7 +80,7 @@ namespace BelraDex.Desktop.POS
                 rtbCloseBatchReturn.Clear();
                 using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
                 {
-                    rtbCloseBatchReturn.SelectionFont = boldFont;
+                    rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
                     rtbCloseBatchReturn.AppendText("Response Code: ");
                 }
                 rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;
@@ -87,7 +88,7 @@ namespace BelraDex.Desktop.POS
                 
                 using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
                 {
-                    rtbCloseBatchReturn.SelectionFont = boldFont;
+                    rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
                     rtbCloseBatchReturn.AppendText("Response Text: ");
                 }
                 rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;
@@ -122,7 +123,7 @@ namespace BelraDex.Desktop.POS
                     rtbCloseBatchReturn.Clear();
                     using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
                     {
-                        rtbCloseBatchReturn.SelectionFont = boldFont;
+                        rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
                         rtbCloseBatchReturn.AppendText("Error: ");
                     }
                     rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;

@@ -360,7 +360,7 @@ namespace BelraDex.Desktop.POS.Services
                 var blobClient = await CreateBlobClientAsync(logDate, fileType, logFile);
 
                 // Use the enhanced file opening method that handles locked files
-                await using var fileStream = await OpenLogFileForReadAsync(logFile);
+                using var fileStream = await OpenLogFileForReadAsync(logFile);
 
                 // Null means the locked-file copy failed. Other open errors throw and end in the
                 // catch below.
