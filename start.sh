@@ -4,6 +4,8 @@
 set -e
 cd "$(dirname "$0")"
 source stubs/stand-ins.sh
+# Amounts show in dollars where the machine has no locale of its own.
+case "${LANG:-C}" in C|C.*|POSIX) export LANG=en_US.UTF-8 ;; esac
 install_deps
 dotnet build src -v q -nologo >/dev/null
 OUT=src/bin/Debug/net48

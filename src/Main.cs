@@ -29,6 +29,8 @@ namespace BelraDex.Desktop.POS
                 if (versionCheckResult?.IsUpdateAvailable == true)
                 {
                     versionUpdateBanner.ShowUpdateAvailable(versionCheckResult);
+                    // The fill area docks last, so the banner does not cover the view.
+                    pnlContent.BringToFront();
                 }
             }
         }
