@@ -87,10 +87,11 @@ namespace BelraDex.Desktop.POS.Tests
             Assert.Equal("4242", Harness.Ui(() => Clipboard.GetText()));
 
             var logFile = Path.Combine("Logs", $"BelraDexLog{DateTime.Now:yyyyMMdd}.txt");
-            int printedBefore = CountPrinted(logFile);
+            int printedBefore = CountPrinted(logFile), logLength = Harness.ReadShared(logFile).Length;
             Harness.Press("btnPrint");
             Harness.Until(() => CountPrinted(logFile) > printedBefore);
             Harness.CloseModal("PrintPreviewDialog");
+            Assert.DoesNotContain("Logo image not found", Harness.ReadShared(logFile).Substring(logLength));
         }
 
         private static int CountPrinted(string logFile) =>
