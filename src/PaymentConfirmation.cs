@@ -241,6 +241,10 @@ namespace BelraDex.Desktop.POS
             e.Graphics.DrawLine(pen, 120, yPos + 20, 475, yPos + 20);
 
             pen.Dispose();
+            headerFont.Dispose();
+            regularFont.Dispose();
+            smallFont.Dispose();
+            logoImage?.Dispose();
         }
 
         private async void btnVoid_Click(object sender, EventArgs e)
@@ -271,6 +275,8 @@ namespace BelraDex.Desktop.POS
                         _logger.Error("Error completing order. ResponseMessage: {ResponseText}", paymentResult.ResponseText);
                         lblMessage.Text = $"There was an issue completing the order.  Error: {paymentResult.ResponseText}";
                         lblMessage.Visible = true;
+                        currentPaymentInfo.OrderId = tempOrderId;
+                        btnVoid.Enabled = true;
                     }
                     else
                     {
@@ -315,142 +321,161 @@ namespace BelraDex.Desktop.POS
                 return;
             }
 
-            lblMessage.Text = "Processing VOID transaction...";
-
-            // Get all orders from file
-            var orders = _appServices.GetPaymentInfoFromFile();
-
-
-            // Validate OrderId format before parsing
-            if (string.IsNullOrEmpty(linklblOrderId.Text) || !int.TryParse(linklblOrderId.Text, out int orderId))
+            try
             {
-                _logger.Error("Invalid OrderId format for void processing: {OrderId}", linklblOrderId.Text ?? "null");
-                btnVoid.Enabled = true;
-                lblMessage.Text = "Invalid order ID format for void processing";
-                lblMessage.Visible = true;
-                return;
-            }
+                lblMessage.Text = "Processing VOID transaction...";
 
-            // Find the order that matches the current PaymentConfirmation
-            ProcessPosPaymentModel order = orders.FirstOrDefault(x => x.OrderId == orderId.ToString());
-            if (order == null)
-            {
-                _logger.Error("Order not found for OrderId: {OrderId}", orderId);
-                btnVoid.Enabled = true;
-                lblMessage.Text = "Order not found";
-                lblMessage.Visible = true;
-                return;
-            }
+                // Get all orders from file
+                var orders = _appServices.GetPaymentInfoFromFile();
 
-            //Ensure terminal connection before proceeding with void transaction
-            _logger.Information("Ensuring terminal connection before void processing");
-            lblMessage.Text = "Connecting to terminal...";
 
-            // A connection is set up before every void. A null result stops the void before any
-            // order data changes.
-            var connection = await Program.EstablishTerminalConnectionAsync(firstConnection: false);
-            if (connection == null)
-            {
-                _logger.Error("Failed to establish terminal connection for void processing");
-                lblMessage.Text = "Terminal connection failed";
-                lblMessage.Visible = true;
-                btnVoid.Enabled = true;
-                return;
-            }
-
-            lblMessage.Text = "Processing VOID transaction...";
-            // Prepare the void transaction request
-            var originalIds = new MEConnection.Models.OriginalRequestIds
-            {
-                pos_transaction_id = order.PosTransactionId,
-                payment_gateway_transaction_id = order.PaymentGatewayInfo?.TransactionId
-            };
-
-            var updateRequest = new MEConnection.Models.TransactionUpdateRequest
-            {
-                connection = connection,
-                transaction_type = "VOID",
-                original_request_ids = originalIds
-            };
-
-            _logger.Information("Sending VOID transaction request to terminal");
-
-            // Send void transaction to terminal
-            var terminalResponse = await _serialPortHelper.TransactionUpdate(updateRequest);
-
-            if (terminalResponse != null)
-            {
-                _logger.Information("VOID transaction request sent successfully");
-
-                // Check if terminal response indicates success
-                if (terminalResponse?.terminal_transaction_info != null &&
-                    terminalResponse.terminal_transaction_info.status != null &&
-                    terminalResponse.terminal_transaction_info.status == "APPROVED" &&
-                    terminalResponse.terminal_transaction_info.transaction_type == "VOID")
+                // Validate OrderId format before parsing
+                if (string.IsNullOrEmpty(linklblOrderId.Text) || !int.TryParse(linklblOrderId.Text, out int orderId))
                 {
-                    _logger.Information("Transaction VOID successful from terminal");
+                    _logger.Error("Invalid OrderId format for void processing: {OrderId}", linklblOrderId.Text ?? "null");
+                    btnVoid.Enabled = true;
+                    lblMessage.Text = "Invalid order ID format for void processing";
+                    lblMessage.Visible = true;
+                    return;
+                }
 
-                    // Update order info
-                    order.PaymentStatus = (int)TransStatus.Voided;
-                    // These fields are changed before the service call so VoidTransactionAsync
-                    // gets the zeroed amounts and the new terminal data. They are set again from
-                    // the service reply on success.
-                    order.PaymentDate = DateTime.UtcNow;
-                    order.ServiceFee = 0;
-                    order.PaymentAmount = 0;
-                    order.IpAddress = _appServices.GetLocalIPAddress();
-                    order.SaleType = "VOID";
+                // Find the order that matches the current PaymentConfirmation
+                ProcessPosPaymentModel order = orders.FirstOrDefault(x => x.OrderId == orderId.ToString());
+                if (order == null)
+                {
+                    _logger.Error("Order not found for OrderId: {OrderId}", orderId);
+                    btnVoid.Enabled = true;
+                    lblMessage.Text = "Order not found";
+                    lblMessage.Visible = true;
+                    return;
+                }
 
-                    // Convert terminal response to our model
-                    (Model.MerchantE.TerminalTransactionInfoModel terminalTransactionInfoModel,
-                     Model.MerchantE.CardInfoModel cardInfoModel,
-                     Model.MerchantE.PaymentGatewayInfoModel paymentGatewayInfoModel)
-                        = _appServices.ConvertTerminalResponseToClasses(terminalResponse);
+                //Ensure terminal connection before proceeding with void transaction
+                _logger.Information("Ensuring terminal connection before void processing");
+                lblMessage.Text = "Connecting to terminal...";
 
-                    order.TerminalTransactionInfo = terminalTransactionInfoModel;
-                    order.CardInfo = cardInfoModel;
-                    order.PaymentGatewayInfo = paymentGatewayInfoModel;
+                // A connection is set up before every void. A null result stops the void before any
+                // order data changes.
+                var connection = await Program.EstablishTerminalConnectionAsync(firstConnection: false);
+                if (connection == null)
+                {
+                    _logger.Error("Failed to establish terminal connection for void processing");
+                    lblMessage.Text = "Terminal connection failed";
+                    lblMessage.Visible = true;
+                    btnVoid.Enabled = true;
+                    return;
+                }
 
-                    var paymentResult = await managementService.VoidTransactionAsync(order);
+                lblMessage.Text = "Processing VOID transaction...";
+                // Prepare the void transaction request
+                var originalIds = new MEConnection.Models.OriginalRequestIds
+                {
+                    pos_transaction_id = order.PosTransactionId,
+                    payment_gateway_transaction_id = order.PaymentGatewayInfo?.TransactionId
+                };
 
-                    // The service counts as successful only when StatusCode equals the numeric
-                    // value of TransStatus.Voided.
-                    if (paymentResult != null && paymentResult.StatusCode == (int)TransStatus.Voided)
+                var updateRequest = new MEConnection.Models.TransactionUpdateRequest
+                {
+                    connection = connection,
+                    transaction_type = "VOID",
+                    original_request_ids = originalIds
+                };
+
+                _logger.Information("Sending VOID transaction request to terminal");
+
+                // Send void transaction to terminal
+                var terminalResponse = await _serialPortHelper.TransactionUpdate(updateRequest);
+
+                if (terminalResponse != null)
+                {
+                    _logger.Information("VOID transaction request sent successfully");
+
+                    // Check if terminal response indicates success
+                    if (terminalResponse?.terminal_transaction_info != null &&
+                        terminalResponse.terminal_transaction_info.status != null &&
+                        terminalResponse.terminal_transaction_info.status == "APPROVED" &&
+                        terminalResponse.terminal_transaction_info.transaction_type == "VOID")
                     {
-                        _logger.Information("Transaction VOID successful in BelraDex");
+                        _logger.Information("Transaction VOID successful from terminal");
 
-                        // Update order with response
-                        order.ResponseMessage = paymentResult.ResponseText;
-                        order.PaymentStatus = paymentResult.StatusCode;
+                        // Update order info
+                        order.PaymentStatus = (int)TransStatus.Voided;
+                        // These fields are changed before the service call so VoidTransactionAsync
+                        // gets the zeroed amounts and the new terminal data. They are set again from
+                        // the service reply on success.
                         order.PaymentDate = DateTime.UtcNow;
                         order.ServiceFee = 0;
                         order.PaymentAmount = 0;
+                        order.IpAddress = _appServices.GetLocalIPAddress();
+                        order.SaleType = "VOID";
 
-                        // Save the updated order
-                        _logger.Information("Saving VOID transaction to file");
-                        // The order is saved only after both the terminal and the service confirm
-                        // the void.
-                        _appServices.SavePaymentInfoToFile(order);
+                        // Convert terminal response to our model
+                        (Model.MerchantE.TerminalTransactionInfoModel terminalTransactionInfoModel,
+                         Model.MerchantE.CardInfoModel cardInfoModel,
+                         Model.MerchantE.PaymentGatewayInfoModel paymentGatewayInfoModel)
+                            = _appServices.ConvertTerminalResponseToClasses(terminalResponse);
 
-                        lblMessage.Text = "Transaction VOID successful";
-                        lblMessage.Visible = true;
-                        // After this, the screen shows the record read from file; its Void status
-                        // disables the button.
-                        SetPaymentInfo(order);
+                        order.TerminalTransactionInfo = terminalTransactionInfoModel;
+                        order.CardInfo = cardInfoModel;
+                        order.PaymentGatewayInfo = paymentGatewayInfoModel;
+
+                        var paymentResult = await managementService.VoidTransactionAsync(order);
+
+                        // The service counts as successful only when StatusCode equals the numeric
+                        // value of TransStatus.Voided.
+                        if (paymentResult != null && paymentResult.StatusCode == (int)TransStatus.Voided)
+                        {
+                            _logger.Information("Transaction VOID successful in BelraDex");
+
+                            // Update order with response
+                            order.ResponseMessage = paymentResult.ResponseText;
+                            order.PaymentStatus = paymentResult.StatusCode;
+                            order.PaymentDate = DateTime.UtcNow;
+                            order.ServiceFee = 0;
+                            order.PaymentAmount = 0;
+
+                            // Save the updated order
+                            _logger.Information("Saving VOID transaction to file");
+                            // The order is saved only after both the terminal and the service confirm
+                            // the void.
+                            _appServices.SavePaymentInfoToFile(order);
+
+                            lblMessage.Text = "Transaction VOID successful";
+                            lblMessage.Visible = true;
+                            // After this, the screen shows the record read from file; its Void status
+                            // disables the button.
+                            SetPaymentInfo(order);
+                        }
+                        else
+                        {
+                            // BelraDex void failed - but terminal was successful
+                            var status = paymentResult != null ? (TransStatus)paymentResult.StatusCode : TransStatus.Declined;
+                            _logger.Error($"Transaction VOID failed from BelraDex. Status: {status}");
+                            _logger.Error($"Response Code: {paymentResult?.ResponseCode}");
+                            _logger.Error($"Response: {paymentResult?.ResponseText}");
+                            _logger.Error($"Error: {paymentResult?.Error}");
+
+                            // The terminal already approved the void, so the order is saved as voided
+                            // and the screen shows it, which keeps the button disabled.
+                            order.ResponseMessage = paymentResult?.ResponseText ?? "Unknown error occurred";
+                            _appServices.SavePaymentInfoToFile(order);
+
+                            lblMessage.Text = "Transaction VOID failed";
+                            lblMessage.Visible = true;
+                            SetPaymentInfo(order);
+                        }
                     }
                     else
                     {
-                        // BelraDex void failed - but terminal was successful
-                        var status = paymentResult != null ? (TransStatus)paymentResult.StatusCode : TransStatus.Declined;
-                        _logger.Error($"Transaction VOID failed from BelraDex. Status: {status}");
-                        _logger.Error($"Response Code: {paymentResult?.ResponseCode}");
-                        _logger.Error($"Response: {paymentResult?.ResponseText}");
-                        _logger.Error($"Error: {paymentResult?.Error}");
+                        _logger.Information("Transaction VOID failed from terminal. Terminal Transaction was null.");
 
-                        // SavePaymentInfoToFile is not called in this branch, even though the
-                        // terminal already approved the void. The changes stay only on the
-                        // in-memory order.
-                        order.ResponseMessage = paymentResult?.ResponseText ?? "Unknown error occurred";
+                        _logger.Error($"Terminal Transaction Status: {terminalResponse?.terminal_transaction_info?.status}");
+                        _logger.Error($"Error Type: {terminalResponse?.terminal_transaction_info?.error_type}");
+
+                        // In this branch the order's status and amounts were never changed. Only
+                        // ResponseMessage differs from the record read from file.
+                        order.ResponseMessage = "Transaction VOID failed from terminal. Terminal Transaction was null.";
+                        _appServices.SavePaymentInfoToFile(order);
 
                         lblMessage.Text = "Transaction VOID failed";
                         lblMessage.Visible = true;
@@ -459,45 +484,38 @@ namespace BelraDex.Desktop.POS
                 }
                 else
                 {
-                    _logger.Information("Transaction VOID failed from terminal. Terminal Transaction was null.");
+                    _logger.Error("VOID transaction failed from terminal. Terminal response was null.");
 
-                    _logger.Error($"Terminal Transaction Status: {terminalResponse?.terminal_transaction_info?.status}");
-                    _logger.Error($"Error Type: {terminalResponse?.terminal_transaction_info?.error_type}");
+                    // Attempt to create a new terminal connection using Program.cs logic
+                    _logger.Information("Attempting to create new terminal connection for void transaction");
+                    lblMessage.Text = "Connecting to terminal...";
 
-                    // In this branch the order's status and amounts were never changed. Only
-                    // ResponseMessage differs from the record read from file.
-                    order.ResponseMessage = "Transaction VOID failed from terminal. Terminal Transaction was null.";
-                    _appServices.SavePaymentInfoToFile(order);
+                    // A null terminal reply only triggers a reconnect. The void is not resent, so the
+                    // clerk has to click again.
+                    var newConnection = await Program.EstablishTerminalConnectionAsync(firstConnection: false);
+                    if (newConnection != null)
+                    {
+                        _logger.Information("New connection successful, please try the void again");
+                        lblMessage.Text = "Connected to terminal now, please try again";
+                        lblMessage.Visible = true;
+                    }
+                    else
+                    {
+                        _logger.Error("Connection failed for void transaction");
+                        lblMessage.Text = "Failed to connect to terminal";
+                        lblMessage.Visible = true;
+                    }
 
-                    lblMessage.Text = "Transaction VOID failed";
-                    lblMessage.Visible = true;
                     btnVoid.Enabled = true;
                 }
             }
-            else
+            catch (Exception ex)
             {
-                _logger.Error("VOID transaction failed from terminal. Terminal response was null.");
-
-                // Attempt to create a new terminal connection using Program.cs logic
-                _logger.Information("Attempting to create new terminal connection for void transaction");
-                lblMessage.Text = "Connecting to terminal...";
-
-                // A null terminal reply only triggers a reconnect. The void is not resent, so the
-                // clerk has to click again.
-                var newConnection = await Program.EstablishTerminalConnectionAsync(firstConnection: false);
-                if (newConnection != null)
-                {
-                    _logger.Information("New connection successful, please try the void again");
-                    lblMessage.Text = "Connected to terminal now, please try again";
-                    lblMessage.Visible = true;
-                }
-                else
-                {
-                    _logger.Error("Connection failed for void transaction");
-                    lblMessage.Text = "Failed to connect to terminal";
-                    lblMessage.Visible = true;
-                }
-
+                // A failed file read or write, or a terminal error, ends the void here; the
+                // button is re-enabled as on the other failure paths.
+                _logger.Error(ex, "Error processing VOID transaction");
+                lblMessage.Text = $"Error processing VOID transaction. Error Message: {ex.Message}";
+                lblMessage.Visible = true;
                 btnVoid.Enabled = true;
             }
         }

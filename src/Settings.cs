@@ -293,9 +293,10 @@ namespace BelraDex.Desktop.POS
         {
             _logger.Information("Saving User Settings");
 
-            if (cbState.SelectedValue is int stateId &&
-                cbJurisdictionName.SelectedValue is int jurisdictionNameId &&
-                cbTransaction.SelectedValue is int transactionId)
+            // The "Select One" placeholders have Id 0 and are refused like an empty choice.
+            if (cbState.SelectedValue is int stateId and > 0 &&
+                cbJurisdictionName.SelectedValue is int jurisdictionNameId and > 0 &&
+                cbTransaction.SelectedValue is int transactionId and > 0)
             {
                 // Text is the DisplayMember of the selected item, so the transaction type name is
                 // saved alongside its id.

@@ -32,10 +32,10 @@ namespace BelraDex.Desktop.POS.Services
         // Scheduler configuration
         private static readonly TimeSpan UploadInterval = TimeSpan.FromHours(24);
         /// <summary>
-        /// Evaluated once, when the type is first used. ResumeScheduledUploads computes a fresh
-        /// delay instead of reusing this one.
+        /// Evaluated when each instance is created, so a service made after a settings change
+        /// still first runs at the coming 02:00. ResumeScheduledUploads computes a fresh delay too.
         /// </summary>
-        private static readonly TimeSpan InitialDelay = CalculateInitialDelay();
+        private readonly TimeSpan InitialDelay = CalculateInitialDelay();
 
         // File path patterns (expecting log files as .txt and orders files as .json)
         private static readonly Regex BelraDexLogPattern = new(@"BelraDexLog(\d{8})(_\d+)?\.txt$", RegexOptions.IgnoreCase | RegexOptions.Compiled);

@@ -3,6 +3,7 @@ using Newtonsoft.Json.Converters;
 using BelraDex.Desktop.POS.Model;
 using Serilog;
 using Serilog.Events;
+using System.Globalization;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
@@ -10,8 +11,8 @@ using System.Text;
 namespace BelraDex.Desktop.POS.Services
 {
     /// <summary>
-    /// Wraps the management API: every call is authenticated, retried with backoff and returns a
-    /// fallback instead of throwing.
+    /// Wraps the management API: every call is authenticated, retried with backoff (a payment is
+    /// sent once) and returns a fallback instead of throwing.
     /// </summary>
     public class ManagementService
     {
@@ -44,15 +45,15 @@ namespace BelraDex.Desktop.POS.Services
         /// <summary>
         /// Executes an HTTP request with retry logic and error handling
         /// </summary>
-        private async Task<T?> ExecuteWithRetryAsync<T>(string endpoint, string method = "GET", object? data = null, T? defaultValue = default)
+        private async Task<T?> ExecuteWithRetryAsync<T>(string endpoint, string method = "GET", object? data = null, T? defaultValue = default, int maxRetries = MaxRetries)
         {
             _logger.Information("Executing {Method} request to {Endpoint}", method, endpoint);
             int delay = InitialDelayMs;
             int attempt = 0;
 
-            // Up to MaxRetries + 1 = 4 attempts with waits of 1000, 2000 and 4000 ms between them,
-            // each attempt bounded by the 30 s client timeout.
-            while (attempt <= MaxRetries)
+            // Up to maxRetries + 1 attempts (4 by default) with waits of 1000, 2000 and 4000 ms
+            // between them, each attempt bounded by the 30 s client timeout.
+            while (attempt <= maxRetries)
             {
                 try
                 {
@@ -64,7 +65,7 @@ namespace BelraDex.Desktop.POS.Services
                 {
                     _logger.Error(ex, "Request attempt {Attempt} failed for {Endpoint}", attempt + 1, endpoint);
 
-                    if (attempt == MaxRetries)
+                    if (attempt == maxRetries)
                     {
                         _logger.Error(ex, "All retry attempts failed for {Endpoint}", endpoint);
                         // Failures never propagate: callers get the fallback, such as an empty
@@ -108,10 +109,10 @@ namespace BelraDex.Desktop.POS.Services
 
                 using var response = await _httpClient.SendAsync(requestMessage);
                 
-                // The status code is only logged; an error response is retried only if its body
-                // throws while deserializing as T.
+                // An error status throws, so it is retried and then reaches the caller's fallback.
                 _logger.Information("Response: {StatusCode}, Length: {ContentLength}", 
                     response.StatusCode, response.Content?.Headers.ContentLength);
+                response.EnsureSuccessStatusCode();
                 
                 var content = response.Content != null
                     ? await response.Content.ReadAsStringAsync()
@@ -194,9 +195,8 @@ namespace BelraDex.Desktop.POS.Services
         public async Task<decimal> GetAgencyFeeAsync(decimal amount, int ttid, string paymentMethod)
         {
             _logger.Information("GetAgencyFeeAsync called with amount: {Amount}, ttid: {Ttid}, paymentMethod: {PaymentMethod}", amount, ttid, paymentMethod);
-            // The amount is formatted with the current culture and paymentMethod goes into the
-            // query unescaped.
-            return await ExecuteWithRetryAsync<decimal>($"management/GetAgencyFee?amount={amount}&ttid={ttid}&paymentMethod={paymentMethod}", "GET", null, 0);
+            // The amount is formatted with the invariant culture and paymentMethod is escaped.
+            return await ExecuteWithRetryAsync<decimal>($"management/GetAgencyFee?amount={amount.ToString(CultureInfo.InvariantCulture)}&ttid={ttid}&paymentMethod={Uri.EscapeDataString(paymentMethod)}", "GET", null, 0);
         }
 
         public async Task<decimal> GetAdditionalFeeAsync(int transactionTypeId)
@@ -216,7 +216,8 @@ namespace BelraDex.Desktop.POS.Services
                 return CreateErrorResult("Invalid Payment Amount");
             }
 
-            var createPaymentResult = await ExecuteWithRetryAsync<PaymentResult>($"management/AddPosPaymentTransaction", "POST", processPaymentModel, new PaymentResult());
+            // Sent once: a resent payment could be recorded twice.
+            var createPaymentResult = await ExecuteWithRetryAsync<PaymentResult>($"management/AddPosPaymentTransaction", "POST", processPaymentModel, new PaymentResult(), maxRetries: 0);
 
             // A blank fallback result has no ResponseCode, so a failed call lands in the error
             // path below.

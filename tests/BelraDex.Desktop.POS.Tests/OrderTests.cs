@@ -66,14 +66,20 @@ namespace BelraDex.Desktop.POS.Tests
         }
 
         [Fact]
-        public void VoidOfAnOrderTheApiDoesNotKnowFails()
+        public void VoidThatFailsIsReportedAndTheTerminalVoidIsKept()
         {
             WriteOrders(Order("999999", 1));
             Open("999999");
+            File.WriteAllText(OrdersFile, "[");
+            Harness.Press("btnVoid");
+            Harness.Until(() => Harness.Text("lblMessage").StartsWith("Error processing VOID transaction"));
+            Assert.True(Harness.Ui(() => Harness.Find<Button>("btnVoid").Enabled));
+
+            WriteOrders(Order("999999", 1));
             Harness.Press("btnVoid");
             Harness.Until(() => Harness.Text("lblMessage") == "Transaction VOID failed");
-            Assert.Equal(1, ReadOrders().Single().PaymentStatus);
-            Assert.True(Harness.Ui(() => Harness.Find<Button>("btnVoid").Enabled));
+            Assert.Equal(4, new AppServices().GetPaymentInfoFromFile().Single().PaymentStatus);
+            Assert.False(Harness.Ui(() => Harness.Find<Button>("btnVoid").Enabled));
         }
 
         [Fact]

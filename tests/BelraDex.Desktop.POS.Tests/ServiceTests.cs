@@ -1,3 +1,5 @@
+using System.Net;
+using System.Text;
 using Azure.Identity;
 using Azure.Storage.Blobs;
 using BelraDex.Desktop.POS.Model;
@@ -7,9 +9,9 @@ namespace BelraDex.Desktop.POS.Tests
 {
     public class ServiceTests
     {
-        private static ManagementService Unreachable() => new(new AppSettings
+        private static ManagementService Api(string url) => new(new AppSettings
         {
-            BelraDexApiUrl = "http://127.0.0.1:1/", TenantId = Program.AppConfig.TenantId,
+            BelraDexApiUrl = url, TenantId = Program.AppConfig.TenantId,
             AuthClientId = Program.AppConfig.AuthClientId, AuthClientSecret = Program.AppConfig.AuthClientSecret
         });
 
@@ -36,13 +38,34 @@ namespace BelraDex.Desktop.POS.Tests
         public async Task ManagementServiceRefusesBadPaymentsAndFallsBack()
         {
             _ = Harness.Window;
-            var refused = await Unreachable().ProcessPaymentPOSAsync(new ProcessPosPaymentModel { TransactionTypeId = 100, PaymentAmount = 0m });
+            var refused = await Api("http://127.0.0.1:1/").ProcessPaymentPOSAsync(new ProcessPosPaymentModel { TransactionTypeId = 100, PaymentAmount = 0m });
             Assert.Equal(("ERROR", "Invalid Payment Amount"), (refused.ResponseCode, refused.Error));
 
             var unknownType = await new ManagementService(Program.AppConfig).ProcessPaymentPOSAsync(new ProcessPosPaymentModel { TransactionTypeId = 999, PaymentAmount = 5m });
             Assert.Equal(("ERROR", "Error in Communication", "Communication Error"), (unknownType.ResponseCode, unknownType.Error, unknownType.ResponseText));
 
-            Assert.Empty(await Unreachable().GetStatesAsync());
+            // An API that records the payment but answers with a body that is not JSON, and
+            // answers every other call with 404 and no body.
+            using var api = new HttpListener();
+            api.Prefixes.Add("http://127.0.0.1:5081/");
+            api.Start();
+            int payments = 0;
+            _ = Task.Run(async () =>
+            {
+                while (api.IsListening)
+                {
+                    var context = await api.GetContextAsync();
+                    bool payment = context.Request.Url.AbsolutePath.EndsWith("AddPosPaymentTransaction");
+                    payments += payment ? 1 : 0;
+                    context.Response.StatusCode = payment ? 200 : 404;
+                    var body = Encoding.UTF8.GetBytes(payment ? "<html>recorded</html>" : "");
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            var lost = await Api("http://127.0.0.1:5081/").ProcessPaymentPOSAsync(new ProcessPosPaymentModel { TransactionTypeId = 100, PaymentAmount = 5m });
+            Assert.Equal(("ERROR", 1), (lost.ResponseCode, payments));
+            Assert.Empty(await Api("http://127.0.0.1:5081/").GetStatesAsync());
         }
 
         [Fact]

@@ -10,6 +10,9 @@ namespace BelraDex.Desktop.POS.Tests
         {
             Harness.Menu("menuSettings", "cbState");
             Harness.Until(() => Harness.Ui(() => Harness.Find<ComboBox>("cbTransaction").Items.Count > 1));
+            Harness.Ui(() => Harness.Find<ComboBox>("cbTransaction").SelectedValue = 0);
+            Harness.Press("btnSaveSettings");
+            Assert.Equal("Please select a State, Jurisdiction Name, and Transaction", Harness.CloseMessageBox());
 
             Harness.Ui(() => Harness.Find<ComboBox>("cbState").SelectedValue = 2);
             Harness.Until(() => Harness.Ui(() => Harness.Find<ComboBox>("cbJurisdictionName").Items.Cast<Jurisdiction>().Any(j => j.Name == "Clark County")));
