@@ -140,7 +140,6 @@ namespace BelraDex.Desktop.POS.Services
 
         /// <summary>
         /// Upload log files for the specified number of days to Azure Blob Storage
-        /// Enhanced for 24-hour scheduled operation
         /// </summary>
         public async Task<bool> UploadLogFilesAsync(int days = 7)
         {
@@ -342,7 +341,7 @@ namespace BelraDex.Desktop.POS.Services
 
         /// <summary>
         /// Upload a single log or order file
-        /// Enhanced to handle locked files using FileShare.ReadWrite access
+        /// Handles locked files using FileShare.ReadWrite access
         /// </summary>
         private async Task<bool> UploadSingleLogFileAsync(FileInfo logFile)
         {
@@ -359,7 +358,7 @@ namespace BelraDex.Desktop.POS.Services
                 // service is contacted even when the file then cannot be read.
                 var blobClient = await CreateBlobClientAsync(logDate, fileType, logFile);
 
-                // Use the enhanced file opening method that handles locked files
+                // Open through the method that handles locked files
                 using var fileStream = await OpenLogFileForReadAsync(logFile);
 
                 // Null means the locked-file copy failed. Other open errors throw and end in the
@@ -577,7 +576,7 @@ namespace BelraDex.Desktop.POS.Services
             }
             else if (fileType == "AppLogs")
             {
-                // Extract enhanced suffix from original App log filename
+                // Extract the roll-over suffix from original App log filename
                 var suffix = AppLogPattern.Match(logFile.Name).Groups[2].Value;
                 // The suffix is the optional _N group, empty when absent, so rolled files keep
                 // separate blobs.
@@ -586,7 +585,7 @@ namespace BelraDex.Desktop.POS.Services
             }
             else
             {
-                // Extract enhanced suffix from original BelraDex log filename  
+                // Extract the roll-over suffix from original BelraDex log filename  
                 var suffix = BelraDexLogPattern.Match(logFile.Name).Groups[2].Value;
                 // The undated BelraDexLog.txt matches no pattern, so its suffix is empty and it
                 // takes its last-write date.
