@@ -42,12 +42,8 @@ namespace BelraDex.Desktop.POS
             {
                 _logger.Error("Failed to establish terminal connection for batch close");
                 rtbCloseBatchReturn.Clear();
-                // The box keeps the font it is given, so it gets a copy that outlives the using.
-                using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
-                {
-                    rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
-                    rtbCloseBatchReturn.AppendText("Error: ");
-                }
+                rtbCloseBatchReturn.SelectionFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold);
+                rtbCloseBatchReturn.AppendText("Error: ");
                 // Resetting SelectionFont to the control's base font keeps the text after the
                 // label from also being bold.
                 rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;
@@ -78,19 +74,13 @@ namespace BelraDex.Desktop.POS
                 // Any non-null response takes this branch, whatever response code it carries.
                 _logger.Information("Batch Close Successful");
                 rtbCloseBatchReturn.Clear();
-                using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
-                {
-                    rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
-                    rtbCloseBatchReturn.AppendText("Response Code: ");
-                }
+                rtbCloseBatchReturn.SelectionFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold);
+                rtbCloseBatchReturn.AppendText("Response Code: ");
                 rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;
                 rtbCloseBatchReturn.AppendText(batchResponse.transaction_response_code + "\r\n");
                 
-                using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
-                {
-                    rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
-                    rtbCloseBatchReturn.AppendText("Response Text: ");
-                }
+                rtbCloseBatchReturn.SelectionFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold);
+                rtbCloseBatchReturn.AppendText("Response Text: ");
                 rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;
                 // The text may be null, so fall back to an empty string.
                 rtbCloseBatchReturn.AppendText(batchResponse.transaction_response_text ?? "");
@@ -121,11 +111,8 @@ namespace BelraDex.Desktop.POS
                 {
                     _logger.Error("Connection failed for batch close");
                     rtbCloseBatchReturn.Clear();
-                    using (var boldFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold))
-                    {
-                        rtbCloseBatchReturn.SelectionFont = (Font)boldFont.Clone();
-                        rtbCloseBatchReturn.AppendText("Error: ");
-                    }
+                    rtbCloseBatchReturn.SelectionFont = new Font(rtbCloseBatchReturn.Font, FontStyle.Bold);
+                    rtbCloseBatchReturn.AppendText("Error: ");
                     rtbCloseBatchReturn.SelectionFont = rtbCloseBatchReturn.Font;
                     rtbCloseBatchReturn.AppendText("Batch Close Failed. Unable to connect to terminal.");
                     
