@@ -169,7 +169,7 @@ namespace BelraDex.Desktop.POS
             }
         }
 
-        private async Task LoadJurisdictionsDropdownAsync(string stateId = null, string juristictionId = null)
+        private async Task LoadJurisdictionsDropdownAsync(string stateId = null, string jurisdictionId = null)
         {
             _logger.Information("Loading Jurisdictions Dropdown");
             try
